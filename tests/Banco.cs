@@ -2,6 +2,8 @@ using System;
 using System.Configuration;
 using System.Data.SqlClient;
 using System.IO;
+using DAL.Model;
+using DAL.Persistence;
 using SqlServer;
 using Xunit;
 
@@ -30,6 +32,13 @@ namespace DAL.Tests
             foreach (string sufixo in new[] { "", "-wal", "-shm" })
                 File.Delete(arquivo + sufixo);
         }
+    }
+
+    public static class Dados
+    {
+        // Every test works with users of its own, so that tests share the database safely.
+        public static int NovoUsuario() =>
+            new UsuarioDal().Cadastrar(new Usuario(0, "Teste", Guid.NewGuid() + "@agenda.test", "senha"));
     }
 
     [CollectionDefinition("Banco")]

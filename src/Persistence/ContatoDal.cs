@@ -184,7 +184,7 @@ namespace DAL.Persistence
             try
             {
                 Open();
-                Cmd = new SqlCommand("Select * from Tipo where IdTipo = @v1", Con);
+                Cmd = new SqlCommand("Select * from TipoContato where IdTipo = @v1", Con);
                 Cmd.Parameters.AddWithValue("@v1", idTipo);
                 Dr = Cmd.ExecuteReader();
                 TipoContato tipo = new TipoContato();

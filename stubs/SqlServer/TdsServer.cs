@@ -219,12 +219,15 @@ namespace SqlServer
             while (r.BaseStream.Position < r.BaseStream.Length)
             {
                 string name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2));
-                r.ReadByte();
-                values.Add((name, ReadValue(r)));
+                // Status 0x02: a parameter sent with no value (null in SqlClient), which SQL Server
+                // reports as not supplied: it stays unbound, and SQLite says so.
+                bool noValue = (r.ReadByte() & 0x02) != 0;
+                values.Add((noValue ? null : name, ReadValue(r)));
             }
             var parameters = new Dictionary<string, object>();
             for (int i = 2; i < values.Count; i++)
-                parameters[values[i].Name] = values[i].Value;
+                if (values[i].Name != null)
+                    parameters[values[i].Name] = values[i].Value;
             bool ok = Execute(db, (string)values[0].Value, parameters, w, 0xFF);
             w.Done(0xFE, (ushort)(ok ? 0 : 0x02), 0);
         }
