@@ -91,25 +91,35 @@ namespace SqlServer
                     {
                         var reader = new BinaryReader(new MemoryStream(data), Encoding.Unicode);
                         var reply = new TokenWriter();
-                        // A pooled connection that is reused is reset: an open transaction ends.
-                        if ((status & 0x18) != 0 && transaction != 0)
+                        try
                         {
-                            Execute(db, "rollback", new Dictionary<string, object>(), new TokenWriter(), 0xFD);
-                            transaction = 0;
+                            // A pooled connection that is reused is reset: an open transaction ends.
+                            if ((status & 0x18) != 0 && transaction != 0)
+                            {
+                                Execute(db, "rollback", new Dictionary<string, object>(), new TokenWriter(), 0xFD);
+                                transaction = 0;
+                            }
+                            switch (type)
+                            {
+                                case 0x12: PreloginReply(reply); break;
+                                case 0x10: LoginReply(reply); break;
+                                case 0x01:
+                                    reader.ReadBytes(reader.ReadInt32() - 4);
+                                    bool ok = Execute(db, Encoding.Unicode.GetString(reader.ReadBytes(data.Length - (int)reader.BaseStream.Position)), new Dictionary<string, object>(), reply, 0xFD);
+                                    reply.Done(0xFD, (ushort)(ok ? 0 : 0x02), 0);
+                                    break;
+                                case 0x03: Rpc(db, reader, reply); break;
+                                case 0x0E: transaction = TransactionRequest(db, reader, reply, transaction); break;
+                                case 0x06: reply.Done(0xFD, 0x20, 0); break;
+                                default: throw new InvalidDataException("TDS message type " + type);
+                            }
                         }
-                        switch (type)
+                        catch (Exception ex) when (ex is not IOException)
                         {
-                            case 0x12: PreloginReply(reply); break;
-                            case 0x10: LoginReply(reply); break;
-                            case 0x01:
-                                reader.ReadBytes(reader.ReadInt32() - 4);
-                                bool ok = Execute(db, Encoding.Unicode.GetString(reader.ReadBytes(data.Length - (int)reader.BaseStream.Position)), new Dictionary<string, object>(), reply, 0xFD);
-                                reply.Done(0xFD, (ushort)(ok ? 0 : 0x02), 0);
-                                break;
-                            case 0x03: Rpc(db, reader, reply); break;
-                            case 0x0E: transaction = TransactionRequest(db, reader, reply, transaction); break;
-                            case 0x06: reply.Done(0xFD, 0x20, 0); break;
-                            default: throw new InvalidDataException("TDS message type " + type);
+                            // A request that the stand-in does not serve: an error, and the connection goes on.
+                            reply = new TokenWriter();
+                            reply.Error(ex.Message);
+                            reply.Done(0xFD, 0x02, 0);
                         }
                         Send(stream, reply.ToArray());
                     }
