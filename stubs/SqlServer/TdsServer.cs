@@ -94,19 +94,16 @@ namespace SqlServer
                         try
                         {
                             // A pooled connection that is reused is reset: an open transaction ends.
-                            if ((status & 0x18) != 0 && transaction != 0)
-                            {
+                            if ((status & 0x18) != 0 && SQLitePCL.raw.sqlite3_get_autocommit(db.Handle) == 0)
                                 Execute(db, "rollback", new Dictionary<string, object>(), new TokenWriter(), 0xFD);
-                                transaction = 0;
-                            }
                             switch (type)
                             {
                                 case 0x12: PreloginReply(reply); break;
                                 case 0x10: LoginReply(reply); break;
                                 case 0x01:
                                     reader.ReadBytes(reader.ReadInt32() - 4);
-                                    bool ok = Execute(db, Encoding.Unicode.GetString(reader.ReadBytes(data.Length - (int)reader.BaseStream.Position)), new Dictionary<string, object>(), reply, 0xFD);
-                                    reply.Done(0xFD, (ushort)(ok ? 0 : 0x02), 0);
+                                    Execute(db, Encoding.Unicode.GetString(reader.ReadBytes(data.Length - (int)reader.BaseStream.Position)), new Dictionary<string, object>(), reply, 0xFD);
+                                    reply.Done(0xFD, 0, 0);
                                     break;
                                 case 0x03: Rpc(db, reader, reply); break;
                                 case 0x0E: transaction = TransactionRequest(db, reader, reply, transaction); break;
@@ -116,7 +113,8 @@ namespace SqlServer
                         }
                         catch (Exception ex) when (ex is not IOException)
                         {
-                            // A request that the stand-in does not serve: an error, and the connection goes on.
+                            // A failing statement, or a request that the stand-in does not serve: the
+                            // error in place of the reply, and the connection goes on.
                             reply = new TokenWriter();
                             reply.Error(ex.Message);
                             reply.Done(0xFD, 0x02, 0);
@@ -238,8 +236,8 @@ namespace SqlServer
             for (int i = 2; i < values.Count; i++)
                 if (values[i].Name != null)
                     parameters[values[i].Name] = values[i].Value;
-            bool ok = Execute(db, (string)values[0].Value, parameters, w, 0xFF);
-            w.Done(0xFE, (ushort)(ok ? 0 : 0x02), 0);
+            Execute(db, (string)values[0].Value, parameters, w, 0xFF);
+            w.Done(0xFE, 0, 0);
         }
 
         private static object ReadValue(BinaryReader r)
@@ -281,32 +279,22 @@ namespace SqlServer
             }
         }
 
-        // Runs the statements on SQLite and writes each result set, the row count or the error,
-        // each closed by a DONE (or DONEINPROC) that says more follows: the caller writes the last.
-        private static bool Execute(SqliteConnection db, string sql, Dictionary<string, object> parameters, TokenWriter w, byte done)
+        // Runs the statements on SQLite and writes each result set and the row count, each closed by
+        // a DONE (or DONEINPROC) that says more follows: the caller writes the last.
+        private static void Execute(SqliteConnection db, string sql, Dictionary<string, object> parameters, TokenWriter w, byte done)
         {
-            try
+            using SqliteCommand command = db.CreateCommand();
+            command.CommandText = ToSqlite(sql);
+            foreach (KeyValuePair<string, object> parameter in parameters)
+                command.Parameters.AddWithValue(parameter.Key, parameter.Value ?? DBNull.Value);
+            using SqliteDataReader reader = command.ExecuteReader();
+            do
             {
-                using SqliteCommand command = db.CreateCommand();
-                command.CommandText = ToSqlite(sql);
-                foreach (KeyValuePair<string, object> parameter in parameters)
-                    command.Parameters.AddWithValue(parameter.Key, parameter.Value ?? DBNull.Value);
-                using SqliteDataReader reader = command.ExecuteReader();
-                do
-                {
-                    if (reader.FieldCount > 0)
-                        w.Done(done, 0x11, WriteResultSet(reader, w));
-                } while (reader.NextResult());
-                if (reader.RecordsAffected >= 0)
-                    w.Done(done, 0x11, reader.RecordsAffected);
-                return true;
-            }
-            catch (Exception ex) when (ex is SqliteException || ex is InvalidOperationException)
-            {
-                w.Error(ex.Message);
-                w.Done(done, 0x03, 0);
-                return false;
-            }
+                if (reader.FieldCount > 0)
+                    w.Done(done, 0x11, WriteResultSet(reader, w));
+            } while (reader.NextResult());
+            if (reader.RecordsAffected >= 0)
+                w.Done(done, 0x11, reader.RecordsAffected);
         }
 
         private static int WriteResultSet(SqliteDataReader reader, TokenWriter w)
