@@ -92,6 +92,10 @@ namespace DAL.Tests
             int comEnd = Novo(user, "Davi", NovoEndereco("Santos"));
             int semEnd = Novo(user, "Eva", null);
 
+            // Another user's delete takes neither the contact nor its address.
+            dal.ExcluirContato(comEnd, Dados.NovoUsuario());
+            Assert.Equal("Santos", dal.BuscarPorId(comEnd, user).EnderecoC.Cidade);
+
             dal.ExcluirContato(comEnd, user);
             dal.ExcluirContato(semEnd, user);
             Assert.Null(dal.BuscarEnderecoId(comEnd));
@@ -122,9 +126,10 @@ namespace DAL.Tests
             Endereco rio = NovoEndereco("Rio");
             rio.Estado = "RJ";
             Novo(user, marca + "beta", rio, 3, marca + "2");
+            Novo(Dados.NovoUsuario(), marca + "alheio", null);
 
             string[] Busca(string email, string telefone, string categoria, string cidade, string estado) =>
-                dal.BuscaAvancada(marca, email, telefone, categoria, cidade, estado).Select(c => c.Nome.Substring(marca.Length)).OrderBy(n => n).ToArray();
+                dal.BuscaAvancada(marca, email, telefone, categoria, cidade, estado, user).Select(c => c.Nome.Substring(marca.Length)).OrderBy(n => n).ToArray();
             Assert.Equal(new[] { "alfa", "beta" }, Busca("", "", "0", "", ""));
             Assert.Equal(new[] { "beta" }, Busca(marca.ToUpper() + "BETA@CONTATO.TEST", "", "0", "", ""));
             Assert.Equal(new[] { "alfa" }, Busca("", marca + "1", "0", "", ""));

@@ -30,6 +30,9 @@ namespace DAL.Tests
             Assert.Equal("Consulta", tarefas[0].Descricao);
             Assert.Equal(new DateTime(2026, 12, 14, 15, 0, 0), tarefas[0].Data);
             Assert.Equal("Media", tarefas[0].Prioridade);
+            // Each call gives its connection back: a pool holds at most 100 by default.
+            for (int i = 0; i < 101; i++)
+                dal.Listar(user);
         }
 
         [Fact]
@@ -55,13 +58,16 @@ namespace DAL.Tests
         public void ListarTarefasDoDiaEProximasEmOrdemDeData()
         {
             int user = Dados.NovoUsuario();
-            Nova(user, "Tarde", new DateTime(2026, 12, 14, 15, 0, 0));
-            Nova(user, "Outro dia", new DateTime(2026, 12, 10, 8, 0, 0));
-            Nova(user, "Manhã", new DateTime(2026, 12, 14, 9, 0, 0));
-            Nova(Dados.NovoUsuario(), "Alheia", new DateTime(2026, 12, 14, 10, 0, 0));
+            DateTime hoje = DateTime.Today;
+            Nova(user, "Tarde", hoje.AddHours(15));
+            Nova(user, "Ontem", hoje.AddDays(-1));
+            Nova(user, "Mês que vem", hoje.AddDays(1 - hoje.Day).AddMonths(1));
+            Nova(user, "Manhã", hoje.AddHours(9));
+            Nova(Dados.NovoUsuario(), "Alheia", hoje.AddHours(10));
 
-            Assert.Equal(new[] { "Manhã", "Tarde" }, dal.ListarTarefasDia(new DateTime(2026, 12, 14, 23, 0, 0), user).Select(t => t.Titulo));
-            Assert.Equal(new[] { "Outro dia", "Manhã", "Tarde" }, dal.ListarProximasTarefas(user).Select(t => t.Titulo));
+            Assert.Equal(new[] { "Manhã", "Tarde" }, dal.ListarTarefasDia(hoje.AddHours(23), user).Select(t => t.Titulo));
+            // From today on, in date order: the first day of next month comes after today.
+            Assert.Equal(new[] { "Manhã", "Tarde", "Mês que vem" }, dal.ListarProximasTarefas(user).Select(t => t.Titulo));
         }
 
         [Fact]
@@ -81,10 +87,11 @@ namespace DAL.Tests
             string marca = Guid.NewGuid().ToString("N");
             Nova(user, marca + " alfa", new DateTime(2031, 3, 1, 10, 0, 0), "primeira", "Alta");
             Nova(user, marca + " beta", new DateTime(2031, 3, 5, 10, 0, 0), "segunda", "Baixa");
+            Nova(Dados.NovoUsuario(), marca + " alheia", new DateTime(2031, 3, 1, 10, 0, 0), "primeira", "Alta");
             DateTime qualquer = new DateTime();
 
             string[] Busca(string descricao, DateTime ini, DateTime fim, string prioridade) =>
-                dal.BuscaAvancada(marca, descricao, ini, fim, prioridade).Select(t => t.Titulo.Substring(marca.Length + 1)).OrderBy(t => t).ToArray();
+                dal.BuscaAvancada(marca, descricao, ini, fim, prioridade, user).Select(t => t.Titulo.Substring(marca.Length + 1)).OrderBy(t => t).ToArray();
             Assert.Equal(new[] { "alfa", "beta" }, Busca("", qualquer, qualquer, "0"));
             Assert.Equal(new[] { "beta" }, Busca("SEGUNDA", qualquer, qualquer, "0"));
             Assert.Equal(new[] { "beta" }, Busca("", new DateTime(2031, 3, 2), qualquer, "0"));

@@ -271,13 +271,13 @@ namespace DAL.Persistence
             }
         }
 
-        public List<Contato> BuscaAvancada(string nome,string  email, string  telefone, string categoria, string  cidade, string  estado)
+        public List<Contato> BuscaAvancada(string nome,string  email, string  telefone, string categoria, string  cidade, string  estado, int idUser)
         {
             try
             {
                 Open();
                 string sql = @"select * from Contato as c inner join TipoContato as t on c.IdTipo = t.Idtipo left join Endereco as e on c.IdContato = e.IdContato 
-                                    where 1 = 1 ";
+                                    where c.IdUsuario = @idUser ";
 
                 if(nome != "")
                     sql += " and nome like @nome ";
@@ -294,6 +294,7 @@ namespace DAL.Persistence
 
 
                 Cmd = new SqlCommand(sql, Con);
+                Cmd.Parameters.AddWithValue("@idUser", idUser);
                 if(nome != "")
                     Cmd.Parameters.AddWithValue("@nome", nome + "%");
                 if(email != "")
@@ -360,8 +361,9 @@ namespace DAL.Persistence
                 Tr = Con.BeginTransaction();
                 if(end != null)
                 {
-                    Cmd = new SqlCommand("delete from endereco where IdContato = @v1", Con, Tr);
+                    Cmd = new SqlCommand("delete from endereco where IdContato = (select IdContato from Contato where IdContato = @v1 and idUsuario = @v2)", Con, Tr);
                     Cmd.Parameters.AddWithValue("@v1", id);
+                    Cmd.Parameters.AddWithValue("@v2", idUser);
                     Cmd.ExecuteNonQuery();
                    
                 }

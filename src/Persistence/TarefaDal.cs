@@ -86,11 +86,9 @@ namespace DAL.Persistence
             try
             {
                 Open();                
-                string time;
-                DateTime t = new DateTime();
-                time = t.TimeOfDay.ToString();
-                Cmd = new SqlCommand("select * from Tarefa where CONVERT(Char(10),Data,103) >= CONVERT(Char(10),@v1,103) and IdUsuario = @v2 order by Data", Con);
-                Cmd.Parameters.AddWithValue("@v1", time);
+                DateTime t = DateTime.Now;
+                Cmd = new SqlCommand("select * from Tarefa where CONVERT(Char(10),Data,112) >= CONVERT(Char(10),@v1,112) and IdUsuario = @v2 order by Data", Con);
+                Cmd.Parameters.AddWithValue("@v1", t);
                 Cmd.Parameters.AddWithValue("@v2", id);                
                 Dr = Cmd.ExecuteReader();
                 List<Tarefa> tarefas = new List<Tarefa>();
@@ -246,16 +244,20 @@ namespace DAL.Persistence
             {
                 throw;
             }
+            finally
+            {
+                Close();
+            }
         }
        
         //faz a busca avançada
-        public List<Tarefa> BuscaAvancada(string titulo, string descricao, DateTime dataini, DateTime datafim, string prioridade)
+        public List<Tarefa> BuscaAvancada(string titulo, string descricao, DateTime dataini, DateTime datafim, string prioridade, int idUser)
         {
             try
             {
                 Open();
                 string sql = "select * from Tarefa " +
-                                   " where 1 = 1 ";
+                                   " where IdUsuario = @idUser ";
                 if (titulo != "")
                 {
                     sql += " and titulo like @titulo ";
@@ -277,6 +279,7 @@ namespace DAL.Persistence
                     sql += " and prioridade = @prioridade ";
                 }
                 Cmd = new SqlCommand(sql, Con);
+                Cmd.Parameters.AddWithValue("@idUser", idUser);
                 if (titulo != "")
                 {
                     Cmd.Parameters.AddWithValue("@titulo", "%" + titulo + "%");

@@ -61,11 +61,11 @@ namespace SqlServer
             db.Open();
             // SCOPE_IDENTITY(): the key made by the last insert on this connection.
             db.CreateFunction("scope_identity", () => SQLitePCL.raw.sqlite3_last_insert_rowid(db.Handle));
-            // CONVERT(Char(10), x, 103): SQLite reads Char(10) as its char() function; style 103
-            // writes a datetime as dd/mm/yyyy, and a string is only cut to 10 characters.
-            db.CreateFunction("convert", (object type, object value, object style) =>
+            // CONVERT(Char(10), x, style): SQLite reads Char(10) as its char() function; style 103
+            // writes a datetime as dd/mm/yyyy, style 112 as yyyymmdd, and a string is only cut to 10 characters.
+            db.CreateFunction("convert", (object type, object value, long style) =>
                 value is string text ? (DateTime.TryParseExact(text, DateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date)
-                    ? date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) : text.Substring(0, Math.Min(10, text.Length))) : value);
+                    ? date.ToString(style == 112 ? "yyyyMMdd" : "dd/MM/yyyy", CultureInfo.InvariantCulture) : text.Substring(0, Math.Min(10, text.Length))) : value);
             return db;
         }
 
