@@ -46,6 +46,7 @@ namespace SqlServer
                     while (true)
                     {
                         TcpClient client = listener.AcceptTcpClient();
+                        client.NoDelay = true; // each reply goes out at once, not after the client's delayed ack
                         new Thread(() => Serve(client)) { IsBackground = true }.Start();
                     }
                 }
