@@ -151,8 +151,7 @@ namespace DAL.Persistence
                 Cmd = new SqlCommand("Select * from endereco where IdContato = @v1", Con);
                 Cmd.Parameters.AddWithValue("@v1", idContato);
                 Dr = Cmd.ExecuteReader();
-                Endereco end = new Endereco();
-                end = null; 
+                Endereco end = null;
                 
                 if(Dr.Read())
                 {
@@ -222,8 +221,7 @@ namespace DAL.Persistence
                 Contato cont = null;
                 if(Dr.Read())
                 {
-                    Endereco end = new Endereco();
-                    end = null;
+                    Endereco end = null;
                     if(!(Dr["IdEndereco"] is DBNull))
                     {
                         object logra = Dr["Logradouro"];
@@ -354,9 +352,7 @@ namespace DAL.Persistence
         {
             try
             {
-               Endereco end = new Endereco();
-
-                end = BuscarEnderecoId(id);
+                Endereco end = BuscarEnderecoId(id);
                 Open();
                 Tr = Con.BeginTransaction();
                 if(end != null)
