@@ -49,7 +49,6 @@ namespace DAL.Persistence
                 Cmd.Parameters.AddWithValue("@v1", id);
                 Dr = Cmd.ExecuteReader();
 
-                TarefaDal t = new TarefaDal();
                 Tarefa tf = null;
                 if (Dr.Read())
                 {
@@ -86,9 +85,8 @@ namespace DAL.Persistence
             try
             {
                 Open();                
-                DateTime t = DateTime.Now;
                 Cmd = new SqlCommand("select * from Tarefa where CONVERT(Char(10),Data,112) >= CONVERT(Char(10),@v1,112) and IdUsuario = @v2 order by Data", Con);
-                Cmd.Parameters.AddWithValue("@v1", t);
+                Cmd.Parameters.AddWithValue("@v1", DateTime.Now);
                 Cmd.Parameters.AddWithValue("@v2", id);                
                 Dr = Cmd.ExecuteReader();
                 List<Tarefa> tarefas = new List<Tarefa>();
